@@ -1,0 +1,8 @@
+namespace Tray_Mac
+{
+    public enum MessageMode
+    {
+        Chat,
+        Note
+    }
+}
