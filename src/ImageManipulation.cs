@@ -4,9 +4,7 @@ using System;
 using System.IO;
 using AlveNix.Cag.Core.Agent;
 using CoreGraphics;
-using Com.AlveNix.Cag;
 using ImageIO;
-using AlveNix.Cag.Core.Agent.Interop;
 using MobileCoreServices;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
@@ -14,7 +12,7 @@ using System.Drawing;
 
 namespace Tray_Mac
 {
-	public class ImageManipulation
+	public static class ImageManipulation
     {
 		[DllImport("/System/Library/Frameworks/ApplicationServices.framework/Versions/A/Frameworks/CoreGraphics.framework/CoreGraphics")]
 		extern static IntPtr CGDisplayCreateImage(uint displayID);
@@ -23,7 +21,7 @@ namespace Tray_Mac
 		[DllImport("/System/Library/Frameworks/ApplicationServices.framework/Versions/A/Frameworks/CoreGraphics.framework/CoreGraphics")]
 		extern static void CGImageRelease(IntPtr image);
 
-		public static NSImage IconToNSImage (System.Drawing.Icon icon, float width = 16, float height = 16)
+		public static NSImage IconToNSImage (this System.Drawing.Icon icon, float width = 16, float height = 16)
 		{
 			if (icon == null) {
 				return null;
@@ -39,7 +37,7 @@ namespace Tray_Mac
 
 		}
 
-		public static NSImage ImageToNSImage (System.Drawing.Image image, float width = 176, float height = 176)
+		public static NSImage ImageToNSImage (this System.Drawing.Image image, float width = 176, float height = 176)
 		{
 			using (new NSAutoreleasePool ())
 			{

@@ -9,6 +9,10 @@ namespace Tray_Mac
     public static class Localization {
         private static NSBundle LocStrFallbackBundle; // The Base.lproj fallback bundle.
 
+        public static class Section {
+            public const string Templates = "Templates";
+        }
+
         public static string LocStr (string key, string comment = "")
         {
             string str = NSBundle.MainBundle.LocalizedString (key, "#NOTFOUND#", null);

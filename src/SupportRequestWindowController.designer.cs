@@ -1,7 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
 using Foundation;
-using AlveNix.Cag.Core.Interface;
 namespace Tray_Mac
 {
 	[Register ("SupportRequestWindowController")]

@@ -1,7 +1,6 @@
 using System.CodeDom.Compiler;
 using Foundation;
 using AppKit;
-using AlveNix.Cag.Core.Interface;
 namespace Tray_Mac
 {
     partial class TicketSubmitInProgressWindow
