@@ -58,8 +58,8 @@ namespace Tray_Mac
 					chatWindowController.Window.MessageSent += ChatWindow_MessageSent;
 					chatWindowControllers [sessionId] = chatWindowController;
 				}
-				chatWindowController.ShowWindow (this);
 				chatWindowController.ProcessChatMessage (new ChatMessage (message.UserName, message.Text, string.Empty, DateTime.Now.ToShortTimeString (), true));
+				chatWindowController.ShowWindow (this);
 			});
 		}
 
