@@ -19,7 +19,7 @@ namespace AppKit
 	public enum NSLayoutConstraintOrientation { Horizontal = 0 }
 	public enum NSUserInterfaceLayoutOrientation { Vertical = 1 }
 	public enum NSLayoutFormatOptions { None = 0 }
-	[Flags] public enum NSViewResizingMask { WidthSizable = 2, HeightSizable = 16 }
+	[Flags] public enum NSViewResizingMask { WidthSizable = 2, MinYMargin = 8, HeightSizable = 16 }
 
 	public class NSColor : NSObject
 	{

@@ -103,9 +103,13 @@ namespace AppKit
 		public bool IsKeyWindow { get; private set; }
 		public bool IsVisible => NSApplication.SharedApplication.Windows.Contains (this);
 
+		// The content view follows the frame; its subviews pinned to the top (flexible bottom margin) keep their distance to it.
 		public void SetFrame (CGRect frameRect, bool display)
 		{
+			var heightChange = frameRect.Height - Frame.Height;
 			Frame = frameRect;
+			foreach (var view in ContentView.Subviews.Where (v => v.AutoresizingMask.HasFlag (NSViewResizingMask.MinYMargin)))
+				view.SetFrameOrigin (new CGPoint (view.Frame.X, view.Frame.Y + heightChange));
 		}
 
 		public void MakeKeyWindow ()

@@ -72,6 +72,8 @@ namespace AppKit
 				} else if (item is NSView view) {
 					view.Frame = Rect (element);
 					view.Hidden = Attr (element, "hidden") == "YES";
+					if (Attr (element.Element ("autoresizingMask"), "flexibleMinY") == "YES")
+						view.AutoresizingMask = NSViewResizingMask.MinYMargin;
 					var parent = objects [Attr (objectOf (element), "id")];
 					if (parent is NSWindow parentWindow && Attr (element, "key") == "contentView")
 						parentWindow.ContentView = view;

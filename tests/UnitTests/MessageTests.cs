@@ -23,6 +23,10 @@ namespace Tray_Mac
 			Assert.Equal (new [] { "TO", "Hello", "" }, texts (0));
 			Assert.Equal (new [] { "", "Can I help?", "" }, texts (1));
 			Assert.Equal (NSColor.FromRgb (220, 232, 244), cell (0, 1).BackgroundColor);
+			GuiService.DeliverChatMessage ("s2", new AlveNix.Cag.Core.Agent.ChatMessage { UserName = "bob", Text = "Hi" });
+			var other = NSApplication.SharedApplication.Windows.OfType<ChatWindow> ().Single (w => w.SessionId == "s2");
+			Assert.Equal ("BO", ((NSTextField)Outlet<NSTableView> (other, "tvMessages").Subviews [0]).StringValue);
+			Assert.Equal (2 * 3, table.Subviews.Length);
 
 			var message = Outlet<NSTextField> (chat, "txtMessage");
 			var send = Outlet<NSButton> (chat, "btnSendMessage");

@@ -39,6 +39,10 @@ namespace Tray_Mac
 			Assert.Equal (new [] { "Summary*", "Name*", "Phone*", "Description*", "Screenshots (optional)" },
 				new [] { "labelSummary", "labelName", "labelPhoneNumber", "labelDescription", "labelScreenshots" }.Select (label => Outlet<NSTextField> (form, label).StringValue));
 			Assert.True (Outlet<NSBox> (form, "boxEmail").Hidden);
+			// Stacked from the bottom, the hidden box left out, the logo on top, and the window fitted to them.
+			Assert.Equal (new [] { 50.0, 220, 280, 580 }, new [] { "boxScreenshots", "boxPhoneNumber", "boxName", "boxSummary" }.Select (box => (double)Outlet<NSBox> (form, box).Frame.Y));
+			Assert.Equal (640.0, (double)Outlet<NSImageView> (form, "imgFormLogo").Frame.Y);
+			Assert.Equal (720.0, (double)form.Frame.Height);
 			Assert.False (Outlet<NSBox> (form, "boxPhoneNumber").Hidden);
 			Assert.NotNull (Outlet<NSImageView> (form, "imgFormLogo").Image);
 
@@ -54,8 +58,13 @@ namespace Tray_Mac
 			Assert.False (Outlet<NSBox> (form, "grpP2").Hidden);
 			Assert.Equal ("small.png", Outlet<NSTextField> (form, "lblP2").StringValue);
 			Assert.NotNull (Outlet<NSButton> (form, "btnImg2").Image);
+			NSOpenPanel.Picks.Enqueue (TempFile ("small.png"));
+			Outlet<NSButton> (form, "btnChooseFile").PerformClick (null);
+			Assert.False (Outlet<NSButton> (form, "btnChooseFile").Enabled);
+			Outlet<NSButton> (form, "btnP3").PerformClick (null);
 			Outlet<NSButton> (form, "btnP2").PerformClick (null);
 			Assert.True (Outlet<NSBox> (form, "grpP2").Hidden);
+			Assert.True (Outlet<NSButton> (form, "btnChooseFile").Enabled);
 
 			// A mandatory field left empty turns red, and nothing is sent.
 			var tickets = GuiService.Tickets.Count;
