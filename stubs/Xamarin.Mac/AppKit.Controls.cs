@@ -236,7 +236,6 @@ namespace AppKit
 		internal readonly List<string> labels = new List<string> ();
 
 		public nint SelectedSegment { get; set; } = -1;
-		public nint SegmentCount => labels.Count;
 
 		public void SetLabel (string label, nint segment) => labels [(int)segment] = label;
 	}
