@@ -53,7 +53,7 @@ namespace Tray_Mac
                 uint code_id = (uint)((code [0] << 24) | (code [1] << 16) | (code [2] << 8) | (code [3] << 0));
                 string text = descriptor.ParamDescriptorForKeyword (code_id).StringValue;
 
-                Logger.Info("URL event string is {0}", text);
+                Logger.Info("URL event string received");
                 TunnelAgentArgs tunnelAgentArgs = new TunnelAgentArgs(text);
                 CsmRtoArgs csmRtoArgs = new CsmRtoArgs(tunnelAgentArgs.UserName, tunnelAgentArgs.LoginSession, tunnelAgentArgs.CagId, tunnelAgentArgs.HostName,tunnelAgentArgs.CommsType,tunnelAgentArgs.DeviceKey);
                 mainWindowController.View_CsmRtoRequest (this, csmRtoArgs);              

@@ -31,6 +31,7 @@ namespace Tray_Mac
 				        shutdown ();
 				    }
 				});
+				signalThread.IsBackground = true;
 				signalThread.Start();
 
 				Console.WriteLine("Starting...");

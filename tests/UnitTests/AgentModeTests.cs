@@ -14,8 +14,11 @@ namespace Tray_Mac
 				while (!output.Contains ("Ctrl-C to quit"))
 					output += agent.StandardOutput.ReadLine () + "\n";
 				Process.Start ("kill", "-INT " + agent.Id).WaitForExit ();
+				var exited = agent.WaitForExit (20000);
+				if (!exited)
+					agent.Kill ();
+				Assert.True (exited);
 				output += agent.StandardOutput.ReadToEnd ();
-				Assert.True (agent.WaitForExit (20000));
 				Assert.StartsWith ("Starting...\nCtrl-C to quit\n", output);
 				Assert.Contains ("AgentEngine started", output);
 				Assert.Contains ("Stopping...", output);

@@ -44,6 +44,7 @@ namespace Tray_Mac
 			var request = GuiService.RtoRequests.Last ();
 			Assert.Equal (new [] { "Tech One", "7", "cag", "host", "Tcp", "key" },
 				new [] { request.UserName, request.LoginSession, request.CagId, request.HostName, request.CommsType, request.DeviceKey });
+			Assert.DoesNotContain (log.Logs, line => line.Contains ("LoginSession") || line.Contains ("DeviceKey"));
 			Assert.Equal ("A technician is connecting to this computer for remote takeover.", Outlet<NSTextField> (notice, "inProgressLabel").StringValue);
 			Assert.NotNull (Outlet<NSImageView> (notice, "primaryLogo").Image);
 			var hide = Outlet<NSButton> (notice, "btnHide");
