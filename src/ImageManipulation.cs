@@ -61,11 +61,11 @@ namespace Tray_Mac
 
 		public static NSImage TakeScreenshot()
 		{
-			var screenSize = new CoreGraphics.CGRect ((nfloat)NSScreen.MainScreen.Frame.X, (nfloat)NSScreen.MainScreen.Frame.Y, (nfloat)NSScreen.MainScreen.Frame.Width, (nfloat)NSScreen.MainScreen.Frame.Height);
-            IntPtr cgIamgeRef = CGWindowListCreateImage(screenSize, CGWindowListOption.All, 0, CGWindowImageOption.Default);
-			var cgIamge = new CoreGraphics.CGImage (cgIamgeRef);
-			NSImage newImage = new NSImage (cgIamge, screenSize.Size);
-			CGImageRelease (cgIamgeRef);
+			var screenSize = new CoreGraphics.CGRect (NSScreen.MainScreen.Frame.X, NSScreen.MainScreen.Frame.Y, NSScreen.MainScreen.Frame.Width, NSScreen.MainScreen.Frame.Height);
+            IntPtr cgImageRef = CGWindowListCreateImage(screenSize, CGWindowListOption.All, 0, CGWindowImageOption.Default);
+			var cgImage = new CoreGraphics.CGImage (cgImageRef);
+			NSImage newImage = new NSImage (cgImage, screenSize.Size);
+			CGImageRelease (cgImageRef);
 
             return newImage;
 		}
@@ -75,7 +75,7 @@ namespace Tray_Mac
 			// Fix NSBitmapImageRef missing memory warning
 			using (new NSAutoreleasePool ())
 			{
-				var screenSize = new CoreGraphics.CGRect((nfloat)NSScreen.MainScreen.Frame.X, (nfloat)NSScreen.MainScreen.Frame.Y, (nfloat)NSScreen.MainScreen.Frame.Width, (nfloat)NSScreen.MainScreen.Frame.Height);
+				var screenSize = new CoreGraphics.CGRect(NSScreen.MainScreen.Frame.X, NSScreen.MainScreen.Frame.Y, NSScreen.MainScreen.Frame.Width, NSScreen.MainScreen.Frame.Height);
 
 				IntPtr cgImageRef = CGWindowListCreateImage(screenSize, CGWindowListOption.OnScreenAboveWindow, 0, CGWindowImageOption.Default);
                 var cgImage = new CoreGraphics.CGImage(cgImageRef);

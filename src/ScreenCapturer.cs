@@ -17,13 +17,13 @@ namespace Tray_Mac
             }
             public static Image GetScreenShot_Command(bool isthumbnail)
             {
-                string tempfolder=AlveNix.Cag.Core.Agent.Environment.GetTempDirFileName(true)+".png";
-                Process.Start("/usr/sbin/screencapture", $"-x -t jpg \"{tempfolder}\"").WaitForExit();
-                var img=Image.FromFile(tempfolder);
-                File.Delete(tempfolder);
+                string tempFile=AlveNix.Cag.Core.Agent.Environment.GetTempDirFileName(true)+".png";
+                Process.Start("/usr/sbin/screencapture", $"-x -t jpg \"{tempFile}\"").WaitForExit();
+                var img=Image.FromFile(tempFile);
+                File.Delete(tempFile);
                 if(isthumbnail)
                 {
-                    float ratio=(float)img.Height/(float)img.Width;
+                    float ratio=(float)img.Height/img.Width;
                     if(ratio>1)
                         img=img.GetThumbnailImage(img.Width*200/img.Height,200,()=>false,IntPtr.Zero);
                     else
