@@ -34,7 +34,7 @@ namespace Tray_Mac
 			tvMessages.Delegate = new ChatMessageTableDelegate (DataSource);
 			btnSendMessage.Title = Localization.LocStr("chat.send.button", "");
 			txtMessage.PlaceholderString = Localization.LocStr("chat.message.box.placeholder", "");
-			txtMessage.EditingEnded += HandleEventHandler;
+			txtMessage.EditingEnded += HandleMessageEditingEnded;
 		}
 
 		public void ProcessMessage(ChatMessage message)
@@ -62,7 +62,7 @@ namespace Tray_Mac
 			this.ProcessMessage (message);
 		}
 
-		private void HandleEventHandler (object sender, EventArgs e)
+		private void HandleMessageEditingEnded (object sender, EventArgs e)
 		{
 			ActionSendMessage (null);
 		}
