@@ -168,14 +168,14 @@ namespace Tray_Mac
 				var green = Convert.ToInt32(submitButtonTextColor.Substring(2, 2), 16);
 				var blue = Convert.ToInt32(submitButtonTextColor.Substring(4, 2), 16);
 
-				var color = new NSMutableAttributedString(btnSubmit.Title);
-				var range = new NSRange(0, color.Length);
-				color.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.FromRgb(red, green, blue), range);
+				var coloredTitle = new NSMutableAttributedString(btnSubmit.Title);
+				var range = new NSRange(0, coloredTitle.Length);
+				coloredTitle.AddAttribute(NSStringAttributeKey.ForegroundColor, NSColor.FromRgb(red, green, blue), range);
 				var style = new NSMutableParagraphStyle();
 				style.Alignment = NSTextAlignment.Center;
-				color.AddAttribute(NSStringAttributeKey.ParagraphStyle, style, range);
+				coloredTitle.AddAttribute(NSStringAttributeKey.ParagraphStyle, style, range);
 
-				btnSubmit.AttributedTitle = color;
+				btnSubmit.AttributedTitle = coloredTitle;
 			}
 			catch (Exception) { }
 
@@ -198,8 +198,8 @@ namespace Tray_Mac
 			{
 				if (uiElement.Hidden == true) continue;
 				offset += groupboxSpacing;
-				var frame = new CGPoint(offsetWidth, offset);
-				uiElement.SetFrameOrigin(frame);
+				var origin = new CGPoint(offsetWidth, offset);
+				uiElement.SetFrameOrigin(origin);
 
 				offset += (int)uiElement.Frame.Height;
 			}
@@ -216,8 +216,8 @@ namespace Tray_Mac
 			foreach (var uiElement in uiElements)
 			{
 				if (uiElement.Hidden == true) continue;
-				var frame = new CGPoint(offsetWidth, uiElement.Frame.Y + heightOffset);
-				uiElement.SetFrameOrigin(frame);
+				var origin = new CGPoint(offsetWidth, uiElement.Frame.Y + heightOffset);
+				uiElement.SetFrameOrigin(origin);
 			}
 
 			btnSubmit.SetFrameOrigin(new CGPoint(offsetWidth - 5, btnSubmit.Frame.Y + heightOffset));
@@ -445,8 +445,8 @@ namespace Tray_Mac
 			openFile.CanChooseDirectories = false;
 			if (openFile.RunModal() == 1)
 			{
-				FileInfo fileSize = new FileInfo(openFile.Filename);
-				if (fileSize.Length > 5242880) // 5 * 1024 * 1024 = 5242880 bytes in 5 mb
+				FileInfo fileInfo = new FileInfo(openFile.Filename);
+				if (fileInfo.Length > 5242880) // 5 * 1024 * 1024 = 5242880 bytes in 5 mb
 				{
 					// File is too big
 					NSAlert messageBox = new NSAlert();
